@@ -4,7 +4,9 @@
  * by dispatch id. Events come back through _DSelectItEvents_EventProvider, which turns each
  * OnSelected subscription into its own _DSelectItEvents_SinkHelper and registers it with Advise,
  * keeping the returned cookie on the sink for Unadvise. The connection point is looked up on the
- * first add and released when the last sink is removed, so a later add looks it up again.
+ * first add and released when the last sink is removed or the provider is disposed, so a later add
+ * looks it up again. SelectIt is the coclass interface, so that new SelectIt() creates SelectItClass,
+ * and _DSelectItEvents_Event declares the add and remove methods of its OnSelected event.
  */
 #pragma warning disable
 
@@ -139,8 +141,25 @@ public _DSelectItEvents_EventProvider(object container) {
 	m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
 }
 
+/// <summary>
+/// Unadvises every sink still listed and releases the connection point, leaving the provider as it
+/// was before its first add.
+/// </summary>
 public void Dispose() {
-	Finalize();
+	lock (this) {
+		if (m_ConnectionPoint != null) {
+			foreach (SELECTITLib._DSelectItEvents_SinkHelper eventSink in m_aEventSinkHelpers) {
+				m_ConnectionPoint.Unadvise(eventSink.m_dwCookie);
+			}
+			// A connection point that is no COM object, such as a managed control, holds no
+			// reference to release.
+			if (Marshal.IsComObject(m_ConnectionPoint)) {
+				Marshal.ReleaseComObject(m_ConnectionPoint);
+			}
+			m_ConnectionPoint = null;
+			m_aEventSinkHelpers = null;
+		}
+	}
 	System.GC.SuppressFinalize(this);
 }
 }
@@ -169,7 +188,20 @@ public virtual extern int StartSelect();
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 [System.Runtime.InteropServices.DispId(4)]
 public virtual extern int StopSelect();
+
+[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+public virtual extern void add_OnSelected(SELECTITLib._DSelectItEvents_OnSelectedEventHandler eventDelegate);
+
+[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+public virtual extern void remove_OnSelected(SELECTITLib._DSelectItEvents_OnSelectedEventHandler eventDelegate);
 }
+// CoClass interface SelectIt
+[System.Runtime.InteropServices.ComImport]
+[System.Runtime.InteropServices.Guid("BD819E5F-88BF-4DE1-8887-67993A79128E")]
+[System.Runtime.InteropServices.CoClass(typeof(SELECTITLib.SelectItClass))]
+public interface SelectIt : SELECTITLib._DSelectIt, SELECTITLib._DSelectItEvents_Event {
+}
+
 // Interface _DSelectIt
 [System.Runtime.InteropServices.ComImport]
 [System.Runtime.InteropServices.TypeLibType(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
@@ -210,6 +242,15 @@ public interface _DSelectItEvents {
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
 	[System.Runtime.InteropServices.DispId(1)]
 	void OnSelected([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string sText, int iPosX, int iPosY);
+}
+
+// Event interface _DSelectItEvents_Event
+[System.Runtime.InteropServices.ComEventInterface(typeof(SELECTITLib._DSelectItEvents), typeof(SELECTITLib._DSelectItEvents_EventProvider))]
+[System.Runtime.InteropServices.TypeLibType(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
+[System.Runtime.InteropServices.ComVisible(false)]
+public interface _DSelectItEvents_Event {
+	void add_OnSelected(SELECTITLib._DSelectItEvents_OnSelectedEventHandler eventDelegate);
+	void remove_OnSelected(SELECTITLib._DSelectItEvents_OnSelectedEventHandler eventDelegate);
 }
 
 // Event delegate _DSelectItEvents_OnSelectedEventHandler
