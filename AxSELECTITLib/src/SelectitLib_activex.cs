@@ -12,7 +12,7 @@ namespace AxSELECTITLib {
     
     
     /// <summary>
-    ///tAxHost wrapper class for the ActiveX control SELECTITLib/SelectIt.
+    /// AxHost wrapper class for the ActiveX control SELECTITLib/SelectIt.
     ///</summary>
     [System.ComponentModel.DefaultEvent("OnSelected")]
     [System.ComponentModel.DesignTimeVisible(true)]
@@ -41,7 +41,7 @@ namespace AxSELECTITLib {
         public event _DSelectItEvents_OnSelectedEventHandler OnSelected;
         
         /// <summary>
-        ///tAuthorize(sN1,sN2,sN3,sN4,sN5)
+        /// Authorize(sN1,sN2,sN3,sN4,sN5)
         ///</summary>
         public virtual int Authorize(int sN1, int sN2, int sN3, int sN4, int sN5) {
             if ((this.ocx == null)) {
@@ -54,7 +54,7 @@ namespace AxSELECTITLib {
         }
         
         /// <summary>
-        ///tIsRunning()
+        /// IsRunning()
         ///</summary>
         public virtual int IsRunning() {
             if ((this.ocx == null)) {
@@ -65,7 +65,7 @@ namespace AxSELECTITLib {
         }
         
         /// <summary>
-        ///tStartSelect()
+        /// StartSelect()
         ///</summary>
         public virtual int StartSelect() {
             if ((this.ocx == null)) {
@@ -76,7 +76,7 @@ namespace AxSELECTITLib {
         }
         
         /// <summary>
-        ///tStopSelect()
+        /// StopSelect()
         ///</summary>
         public virtual int StopSelect() {
             if ((this.ocx == null)) {
@@ -135,7 +135,7 @@ namespace AxSELECTITLib {
     }
 
     /// <summary>
-    ///_DSelectItEvents_OnSelectedEventHandler 
+    /// Arguments of the OnSelected event.
     ///</summary>
     public class _DSelectItEvents_OnSelectedEvent {
         
@@ -159,7 +159,7 @@ namespace AxSELECTITLib {
     }
     
     /// <summary>
-    ///_DSelectItEvents_Event interface
+    /// Sink for the control's _DSelectItEvents that raises them on the AxSelectIt.
     ///</summary>
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     public class AxSelectItEventMulticaster : SELECTITLib._DSelectItEvents {
