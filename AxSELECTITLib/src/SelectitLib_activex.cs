@@ -49,8 +49,7 @@ namespace AxSELECTITLib {
                 // failed, so callers see a host-state error and not a null dereference.
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Authorize", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = this.ocx.Authorize(sN1, sN2, sN3, sN4, sN5);
-            return returnValue;
+            return this.ocx.Authorize(sN1, sN2, sN3, sN4, sN5);
         }
         
         /// <summary>
@@ -60,8 +59,7 @@ namespace AxSELECTITLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("IsRunning", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = this.ocx.IsRunning();
-            return returnValue;
+            return this.ocx.IsRunning();
         }
         
         /// <summary>
@@ -71,8 +69,7 @@ namespace AxSELECTITLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("StartSelect", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = this.ocx.StartSelect();
-            return returnValue;
+            return this.ocx.StartSelect();
         }
         
         /// <summary>
@@ -82,8 +79,7 @@ namespace AxSELECTITLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("StopSelect", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = this.ocx.StopSelect();
-            return returnValue;
+            return this.ocx.StopSelect();
         }
         
         /// <summary>
