@@ -63,16 +63,11 @@ System.Collections.ArrayList m_aEventSinkHelpers;
 System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 
 private void Init() {
-	System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp;
-	System.Guid tmpGuid;
-	byte[] tmpBytes;
 	// Get a TypeLib connection point
-	tmpBytes = new byte[] { 46, 148, 49, 19, 253, 117, 158, 67, 147, 75, 151, 14, 167, 39, 191, 96 };
-	// Builds a Guid from the 16 bytes and asks the container for that connection point. Init runs
+	// Asks the container for the connection point of _DSelectItEvents, by its Guid. Init runs
 	// only from add_OnSelected, under its lock.
-	tmpGuid = new System.Guid(tmpBytes);
-	m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tmp); 
-	m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+	System.Guid eventsGuid = typeof(SELECTITLib._DSelectItEvents).GUID;
+	m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out m_ConnectionPoint);
 	// and make some space for the event sinks.
 	m_aEventSinkHelpers = new ArrayList();
 }
@@ -87,11 +82,9 @@ public void add_OnSelected(SELECTITLib._DSelectItEvents_OnSelectedEventHandler e
 		// Create a new sink and
 		// put it in the ArrayList of sinks
 		SELECTITLib._DSelectItEvents_SinkHelper eventSink = new SELECTITLib._DSelectItEvents_SinkHelper();
-		int tmp = 0;
 		// Every add makes a new sink and cookie, even for a delegate already added, so a delegate
 		// added twice is called twice per selection.
-		m_ConnectionPoint.Advise(eventSink, out tmp);
-		eventSink.m_dwCookie = tmp;
+		m_ConnectionPoint.Advise(eventSink, out eventSink.m_dwCookie);
 		eventSink.m_OnSelectedDelegate = eventDelegate;
 		m_aEventSinkHelpers.Add(eventSink);
 	}
